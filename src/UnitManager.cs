@@ -55,7 +55,7 @@ public class UnitManager : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (GameData.instance.GetGameMode() != GameData.GameMode.Edit)
+        if (GameData.instance.GetGameMode() != GameMode.prepare)
         {
             return;
         }
@@ -316,7 +316,15 @@ public class UnitManager : MonoBehaviour
         units.Add(inst);
     }
 
+    /// <summary>
+    /// Adds the placed army to LevelManager as a new level, with default level settings beside it.
+    /// </summary>
     public void WriteNewLevel()
     {
+        var levelData = ScriptableObject.CreateInstance<UnitLevelData>();
+        levelData.units = GetUnitMapInfo();
+        LevelManager.instance.levelData.Add(levelData);
+        LevelManager.instance.levels.Add(new LevelInfo());
+        Debug.Log("New level " + (LevelManager.instance.levelData.Count - 1) + ": " + levelData.units.Count + " units");
     }
 }
