@@ -35,11 +35,13 @@ public static class Host
             Frame(held: held);
     }
 
-    /// A button does its work only while it is shown; then one frame passes.
+    /// A button does its work only while it is shown; then two frames pass, so that a scene it
+    /// loads has started.
     static void Press(string button, Action click)
     {
         if (GameObject.Find(button) != null)
             click();
+        Frame();
         Frame();
     }
 
@@ -66,7 +68,7 @@ public static class Host
                 case "online": Press("online", () => MenuManager.instance.SetOnline(true)); break;
                 case "offline": Press("offline", () => MenuManager.instance.SetOnline(false)); break;
                 case "next": Press("next", () => MenuManager.instance.Continue()); break;
-                case "key": Frame(key: Enum.Parse<KeyCode>(a[1].ToUpperInvariant())); break;
+                case "key": Frame(key: Enum.Parse<KeyCode>(a[1].ToUpperInvariant())); Frame(); break;
                 case "wait": Wait(float.Parse(a[1], CultureInfo.InvariantCulture)); break;
                 case "drag":
                     Mouse(a[1], a[2]);

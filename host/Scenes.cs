@@ -96,8 +96,9 @@ public static class Scenes
         var camera = Make("camera", null, new Vector3(0, 17.3205f, 0));
         camera.transform.rotation = Quaternion.Euler(90, 0, 0);
         var cameraController = camera.AddComponent<CameraController>();
-        cameraController.controller = Joystick("joystickLeft", 100, 100);
+        // Made before the joysticks, so the screen after a drag still shows what was held.
         var info = Make("infoTouches").AddComponent<InfoTouches>();
+        cameraController.controller = Joystick("joystickLeft", 100, 100);
         info.leftController = cameraController.controller;
         info.rightController = Joystick("joystickRight", 700, 100);
         info.leftText = Label("touchLeft", "", null);
