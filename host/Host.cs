@@ -103,7 +103,7 @@ public static class Host
                 screen.AppendLine("unit panel y: " + panel.rectTransform.anchoredPosition.y.ToString("0"));
         }
         foreach (var unit in Object.FindObjectsOfType<UnitController>().Where(u => !u.isTemp))
-            screen.AppendLine("unit " + unit.unitId + " " + (unit.IsEnemy() ? "enemy" : "player") + " health " + unit.health + " at " + unit.transform.position);
+            screen.AppendLine("unit " + unit.unitId + " " + (unit.IsEnemy() ? "enemy" : "player") + " health " + unit.health + " at " + unit.transform.position + " body at " + unit.rigidbody.transform.position);
         return screen.ToString();
     }
 }
