@@ -22,8 +22,8 @@ namespace AppodealAds.Unity.Api
 
     public static class Appodeal
     {
-        public const int INTERSTITIAL = 3;
-        public const int REWARDED_VIDEO = 128;
+        public const int INTERSTITIAL = 1;
+        public const int REWARDED_VIDEO = 2;
         static bool initialized;
         static IRewardedVideoAdListener rewardedListener;
         static IInterstitialAdListener interstitialListener;

@@ -146,7 +146,6 @@ namespace UnityEngine
         }
 
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
