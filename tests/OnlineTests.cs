@@ -50,9 +50,9 @@ public class OnlineTests
     [Fact]
     public void TwoCopiesMeetFightAndEachShowsTheResult()
     {
+        Play.Launch();
         using var opponent = new Opponent();
         bool opponentLeft = opponent.Do("wait 2.1", "online").Contains("side: left");
-        Play.Launch();
         Play.Do("online");
         Play.Place(1, 0);
         var screen = Play.Do("side");
