@@ -45,6 +45,13 @@ public static class Host
         Frame();
     }
 
+    /// The panel takes clicks unless it has slid out of the screen.
+    static void Pick(int item)
+    {
+        if (MenuManager.instance.panelUnits.GetComponent<PanelUnits>().rectTransform.anchoredPosition.y < 240)
+            Object.FindObjectsOfType<PanelUnitItem>().ElementAtOrDefault(item)?.OnClick();
+    }
+
     static void Mouse(string x, string y) => Input.mousePosition = new Vector3(float.Parse(x, CultureInfo.InvariantCulture), float.Parse(y, CultureInfo.InvariantCulture), 0);
 
     /// Runs one typed command and returns the screen after it.
@@ -56,7 +63,7 @@ public static class Host
             switch (a[0])
             {
                 case "group": Press("group" + a[1], () => MenuManager.instance.panelUnits.GetComponent<PanelUnits>().SelectUnitGroup(int.Parse(a[1]))); break;
-                case "pick": Press("items", () => Object.FindObjectsOfType<PanelUnitItem>().ElementAtOrDefault(int.Parse(a[1]))?.OnClick()); break;
+                case "pick": Press("items", () => Pick(int.Parse(a[1]))); break;
                 case "drop": Mouse(a[1], a[2]); Frame(up: true); break;
                 case "undo": Press("undo", () => UnitManager.instance.DeleteUnit()); break;
                 case "start": Press("start", () => GameData.instance.StartBattleTimer()); break;
