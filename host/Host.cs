@@ -45,10 +45,12 @@ public static class Host
         Frame();
     }
 
+    static PanelUnits Panel => MenuManager.instance.panelUnits.GetComponent<PanelUnits>();
+
     /// The panel takes clicks unless it has slid out of the screen.
     static void Pick(int item)
     {
-        if (MenuManager.instance.panelUnits.GetComponent<PanelUnits>().rectTransform.anchoredPosition.y < 240)
+        if (Panel.rectTransform.anchoredPosition.y < 240)
             Object.FindObjectsOfType<PanelUnitItem>().ElementAtOrDefault(item)?.OnClick();
     }
 
@@ -62,7 +64,7 @@ public static class Host
         {
             switch (a[0])
             {
-                case "group": Press("group" + a[1], () => MenuManager.instance.panelUnits.GetComponent<PanelUnits>().SelectUnitGroup(int.Parse(a[1]))); break;
+                case "group": Press("group" + a[1], () => Panel.SelectUnitGroup(int.Parse(a[1]))); break;
                 case "pick": Press("items", () => Pick(int.Parse(a[1]))); break;
                 case "drop": Mouse(a[1], a[2]); Frame(up: true); break;
                 case "undo": Press("undo", () => UnitManager.instance.DeleteUnit()); break;
