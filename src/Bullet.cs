@@ -19,6 +19,13 @@ public class Bullet : MonoBehaviour
 
     void Update()
     {
+        // A target destroyed while the bullet is in flight takes the bullet with it.
+        if (target == null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+
         // Aims 1 unit above the target's pivot.
         Vector3 targetPos = target.transform.position + new Vector3(0, 1, 0);
 

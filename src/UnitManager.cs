@@ -180,7 +180,7 @@ public class UnitManager : MonoBehaviour
             return;
         }
 
-        if (GameData.instance.GetArmyLimit() <= units.Count)
+        if (GameData.instance.GetArmyLimit() <= GetUnitCount())
         {
             return;
         }
@@ -217,7 +217,7 @@ public class UnitManager : MonoBehaviour
 
     /// <summary>
     /// Spawns the level at the stored curLevel index as enemy units, shifted by the location
-    /// offset. They join the same list as the player's units, so they count toward GetUnitCount.
+    /// offset. They join the same list as the player's units; GetUnitCount leaves them out.
     /// </summary>
     public void EnemySetLevel()
     {
@@ -236,8 +236,8 @@ public class UnitManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Undoes the latest placement and refunds its cost; does nothing once the battle has started
-    /// or when the list is empty.
+    /// Undoes the latest placement and refunds its cost; does nothing once the battle has started,
+    /// when the list is empty or when its last unit is an enemy.
     /// </summary>
     public void DeleteUnit()
     {
@@ -246,7 +246,7 @@ public class UnitManager : MonoBehaviour
             return;
         }
 
-        if (units.Count > 0)
+        if (units.Count > 0 && !units[units.Count - 1].GetComponentInChildren<UnitController>().IsEnemy())
         {
             var unit = units[units.Count - 1].GetComponentInChildren<UnitController>();
             var unitInfo = UnitInfoManager.instance.items.Find(f => f.id == unit.unitId);
@@ -259,7 +259,7 @@ public class UnitManager : MonoBehaviour
 
     public int GetUnitCount()
     {
-        return units.Count;
+        return units.FindAll(f => !f.GetComponentInChildren<UnitController>().IsEnemy()).Count;
     }
 
     /// <summary>

@@ -72,4 +72,20 @@ public class OnlineTests
         Assert.Contains("result: Victory\nresultGold: +0", screen);
         Assert.Contains("gold: 0\n", screen);
     }
+
+    [Fact]
+    public void UndoAfterAReloadLeavesTheOpponentsArmy()
+    {
+        Play.Launch();
+        using var opponent = new Opponent();
+        bool opponentLeft = opponent.Do("wait 2.1", "online").Contains("side: left");
+        if (Play.Do("online").Contains(opponentLeft ? "side: left" : "side: right"))
+            Play.Do("side");
+        Play.Do("group 0", "pick 1", Play.Drop(0, opponentLeft), "start", "wait 1", "key L");
+        opponent.Do("group 0", "pick 1", Play.Drop(0, !opponentLeft), "start", "wait 0.5");
+        Assert.Contains("unit warrior enemy", Play.Do("wait 0.5"));
+        var screen = Play.Do("undo");
+        Assert.Contains("money: 300\n", screen);
+        Assert.Contains("unit warrior enemy", screen);
+    }
 }

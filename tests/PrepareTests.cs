@@ -39,8 +39,10 @@ public class PrepareTests
         Assert.Contains("money: 275\narmy: 1/10", screen);
         Assert.DoesNotContain("Add unit", screen);
 
-        Play.Place(1, 1, 2, 3, 4, 5, 6, 7, 8, 9);
-        Assert.Contains("money: 50\narmy: 10/10", Play.Place(1, 10));
+        // the level's enemies, spawned by start, do not count against the army limit
+        Play.Place(1, 1, 2, 3, 4, 5, 6, 7, 8);
+        Play.Do("start");
+        Assert.Contains("money: 50\narmy: 10/10", Play.Place(1, 9, 10));
 
         Play.Launch();
         Play.Place(2, 0, 1, 2, 3);
