@@ -59,31 +59,31 @@ public static class Host
     /// Runs one typed command and returns the screen after it.
     public static string Do(string line)
     {
-        var a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         try
         {
-            switch (a[0])
+            switch (words[0])
             {
-                case "group": Press("group" + a[1], () => Panel.SelectUnitGroup(int.Parse(a[1]))); break;
-                case "pick": Press("items", () => Pick(int.Parse(a[1]))); break;
-                case "drop": Mouse(a[1], a[2]); Frame(up: true); break;
+                case "group": Press("group" + words[1], () => Panel.SelectUnitGroup(int.Parse(words[1]))); break;
+                case "pick": Press("items", () => Pick(int.Parse(words[1]))); break;
+                case "drop": Mouse(words[1], words[2]); Frame(up: true); break;
                 case "undo": Press("undo", () => UnitManager.instance.DeleteUnit()); break;
                 case "start": Press("start", () => GameData.instance.StartBattleTimer()); break;
                 case "side": Press("changeSide", () => UnitManager.instance.ChangeSide()); break;
                 case "right": Press("right", () => UnitManager.instance.SetSideRight()); break;
                 case "save": Press("save", () => UnitManager.instance.WriteNewLevel()); break;
                 case "buy": Press("buy", () => MenuManager.instance.BuyUnit()); break;
-                case "reward": Press("reward", () => Ads.instance.ShowReward(int.Parse(a[1]))); break;
+                case "reward": Press("reward", () => Ads.instance.ShowReward(int.Parse(words[1]))); break;
                 case "online": Press("online", () => MenuManager.instance.SetOnline(true)); break;
                 case "offline": Press("offline", () => MenuManager.instance.SetOnline(false)); break;
                 case "next": Press("next", () => MenuManager.instance.Continue()); break;
-                case "key": Frame(key: Enum.Parse<KeyCode>(a[1].ToUpperInvariant())); Frame(); break;
-                case "wait": Wait(float.Parse(a[1], CultureInfo.InvariantCulture)); break;
+                case "key": Frame(key: Enum.Parse<KeyCode>(words[1].ToUpperInvariant())); Frame(); break;
+                case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                 case "drag":
-                    Mouse(a[1], a[2]);
+                    Mouse(words[1], words[2]);
                     Frame(down: true, held: true);
-                    Mouse(a[3], a[4]);
-                    Wait(float.Parse(a[5], CultureInfo.InvariantCulture), true);
+                    Mouse(words[3], words[4]);
+                    Wait(float.Parse(words[5], CultureInfo.InvariantCulture), true);
                     Frame(up: true);
                     break;
                 default: return "Unknown command: " + line + "\n";

@@ -41,22 +41,22 @@ public class BattleManager : MonoBehaviour
 
     void CheckEndBattle()
     {
-        bool isUserCount = false;
-        bool isEnemyCount = false;
+        bool isUserAlive = false;
+        bool isEnemyAlive = false;
         for (int i = 0; i < unitList.Count; i++)
         {
             if (unitList[i].IsEnemy() == false)
             {
-                isUserCount = true;
+                isUserAlive = true;
             }
             else
             {
-                isEnemyCount = true;
+                isEnemyAlive = true;
             }
         }
 
         // Player units remain and no enemies do.
-        if (isUserCount && !isEnemyCount)
+        if (isUserAlive && !isEnemyAlive)
         {
             isEnd = true;
             GameData.instance.SetGameMode(GameMode.end);
@@ -92,7 +92,7 @@ public class BattleManager : MonoBehaviour
             //user win
             MenuManager.instance.ShowResultBattle(true, false, goldChange);
         }
-        else if (!isUserCount && isEnemyCount)
+        else if (!isUserAlive && isEnemyAlive)
         {
             isEnd = true;
             GameData.instance.SetGameMode(GameMode.end);
@@ -100,7 +100,7 @@ public class BattleManager : MonoBehaviour
             //user lose
             MenuManager.instance.ShowResultBattle(false, false, 0);
         }
-        else if (!isUserCount && !isEnemyCount && GameData.instance.GetGameMode() == GameMode.game)
+        else if (!isUserAlive && !isEnemyAlive && GameData.instance.GetGameMode() == GameMode.game)
         {
             // isEnd is not set here. The GameMode.game check is what stops this branch from
             // repeating every 3 seconds.

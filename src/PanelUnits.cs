@@ -19,9 +19,9 @@ public class PanelUnits : UnityEngine.MonoBehaviour
 	{
 		// Slides the panel toward y 0 while editing and toward y 240 otherwise, at 200 units per
 		// second.
-		float newAng = GameData.instance.GetGameMode() == GameMode.prepare ? 0 : 240;
+		float targetY = GameData.instance.GetGameMode() == GameMode.prepare ? 0 : 240;
 		UnityEngine.Vector2 anchoredPosition = rectTransform.anchoredPosition;
-		anchoredPosition.y = UnityEngine.Mathf.MoveTowards(anchoredPosition.y, newAng, UnityEngine.Time.deltaTime * 200f);
+		anchoredPosition.y = UnityEngine.Mathf.MoveTowards(anchoredPosition.y, targetY, UnityEngine.Time.deltaTime * 200f);
 		rectTransform.anchoredPosition = anchoredPosition;
 	}
 

@@ -92,7 +92,7 @@ public class UnitController : MonoBehaviour
                         else
                         {
                             var prefabBullet = BattleManager.instance.bulletPrefabs.Find(f => f.name == info.bulletPrefab);
-                            var bullet = Instantiate(prefabBullet, transform.position + new Vector3(0f, 1f, 0f), Quaternion.identity);
+                            var bullet = Instantiate(prefabBullet, transform.position + Vector3.up, Quaternion.identity);
                             
                             var bulletComponent = bullet.GetComponent<Bullet>();
                             
@@ -112,7 +112,7 @@ public class UnitController : MonoBehaviour
                         // seconds.
                         if (!target.IsCooldown())
                         {
-                            var hideHit = Instantiate(BattleManager.instance.prefabHideHit, transform.position + new Vector3(0f, 1f, 0f), Quaternion.identity);
+                            var hideHit = Instantiate(BattleManager.instance.prefabHideHit, transform.position + Vector3.up, Quaternion.identity);
                             hideHit.GetComponent<HideHit>().target = target.transform;
                             hideHit.GetComponent<HideHit>().timeWait = 1f;
                         }
@@ -144,9 +144,9 @@ public class UnitController : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.F))
         {
-            var newButtonPosition = rigidbody.transform.localPosition;
-            newButtonPosition.y -= 20;
-            rigidbody.transform.localPosition = newButtonPosition;
+            var bodyPosition = rigidbody.transform.localPosition;
+            bodyPosition.y -= 20;
+            rigidbody.transform.localPosition = bodyPosition;
         }
     }
 
