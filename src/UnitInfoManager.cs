@@ -44,8 +44,7 @@ public class UnitInfoManager : MonoBehaviour
         // configured lock state.
         foreach (var item in items)
         {
-            var b = PlayerPrefs.GetInt(item.id, 0);
-            if(b == 1)
+            if(PlayerPrefs.GetInt(item.id, 0) == 1)
             {
                 item.isBlock = false;
             }

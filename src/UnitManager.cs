@@ -74,8 +74,7 @@ public class UnitManager : MonoBehaviour
             var pos = Input.mousePosition + new Vector3(-Screen.width / 25f, Screen.width / 25f, 0);
 
             Ray ray = camera.ScreenPointToRay(pos);
-            var find = false;
-            var find2 = false;
+            var isViewShown = false;
 
             // Hits tagged blockGround reject placement; only ground lets it through.
             if (Physics.Raycast(ray, out hit, Mathf.Infinity, mask.value))
@@ -84,7 +83,7 @@ public class UnitManager : MonoBehaviour
 
                 if (tr.tag == "blockGround")
                 {
-                    find = false;
+                    isViewShown = false;
                 }
                 else if (tr.tag == "ground")
                 {
@@ -113,7 +112,6 @@ public class UnitManager : MonoBehaviour
                                 inst.GetComponentInChildren<UnitController>().Init(selectUnitId, false);
                                 units.Add(inst);
                                 MenuManager.instance.UpdateArmyLimit();
-                                find2 = true;
                                 Tutorial.instance.Hide();
                             }
 
@@ -121,7 +119,7 @@ public class UnitManager : MonoBehaviour
                             {
                                 viewObject.SetActive(true);
                                 viewObject.transform.position = point;
-                                find = true;
+                                isViewShown = true;
                             }
                         }
                     }
@@ -135,7 +133,7 @@ public class UnitManager : MonoBehaviour
                 viewObject.SetActive(false);
             }
 
-            if (find == false)
+            if (isViewShown == false)
             {
                 viewObject.SetActive(false);
             }
