@@ -74,7 +74,7 @@ public static class Scenes
         controller.attackSound = "hit";
         var puppet = Make("puppet", unit.transform);
         controller.puppetMaster = puppet.AddComponent<PuppetMaster>();
-        controller.rigidbody = Make("pelvis", puppet.transform, new Vector3(0, 1, 0)).AddComponent<Rigidbody>();
+        controller.rigidbody = Make("pelvis", puppet.transform, Vector3.up).AddComponent<Rigidbody>();
         controller.meshRenderer = Make("mesh", unit.transform).AddComponent<SkinnedMeshRenderer>();
         controller.meshRenderer.material = new Material { name = "player" };
         controller.enemyMaterial = new Material { name = "enemy" };

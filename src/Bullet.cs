@@ -27,7 +27,7 @@ public class Bullet : MonoBehaviour
         }
 
         // Aims 1 unit above the target's pivot.
-        Vector3 targetPos = target.transform.position + new Vector3(0, 1, 0);
+        Vector3 targetPos = target.transform.position + Vector3.up;
 
         transform.position = Vector3.MoveTowards(transform.position, targetPos, Time.deltaTime * speed);
         transform.LookAt(targetPos);

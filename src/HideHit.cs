@@ -12,7 +12,7 @@ public class HideHit : MonoBehaviour
     {
         if (target != null)
         {
-            transform.position = target.position + new Vector3(0, 1, 0);
+            transform.position = target.position + Vector3.up;
         }
 
         timeWait -= Time.deltaTime;

@@ -29,7 +29,7 @@ public class Trajectory : MonoBehaviour
             return;
         }
 
-        Vector3 targetPos = target.position + new Vector3(0, 1, 0);
+        Vector3 targetPos = target.position + Vector3.up;
         progress += Time.deltaTime * speed / Mathf.Max(Vector3.Distance(startPos, targetPos), 0.01f);
         transform.position = Vector3.Lerp(startPos, targetPos, progress) + Vector3.up * height * 4f * progress * (1f - progress);
 
